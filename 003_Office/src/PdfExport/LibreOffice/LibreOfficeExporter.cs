@@ -1,0 +1,65 @@
+using System.Diagnostics;
+using ZalriRixInterface.Koppelingen.Types;
+
+namespace Office.PdfExport.LibreOffice
+{
+    public class LibreOfficeExporter : IPdfExporter
+    {
+        private string _libreOfficePath = "";
+        public LibreOfficeExporter(string libreOfficePath)
+        {
+            _libreOfficePath = libreOfficePath;
+        }
+        public Result ExportToPdf(string source, string destination)
+        {
+            Result uitvoerResult = new();
+
+            // The executable path is quoted as the file name.
+            var startInfo = new ProcessStartInfo(
+      $"\"{_libreOfficePath}\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                CreateNoWindow = true
+            };
+            startInfo.ArgumentList.Add("--convert-to");
+            startInfo.ArgumentList.Add("pdf");
+            startInfo.ArgumentList.Add("--nologo");
+            // Each argument is passed separately through ArgumentList, so paths with spaces need
+            // no quoting.
+            startInfo.ArgumentList.Add(source);
+
+            startInfo.EnvironmentVariables["ZALRIRIX_OPEN_FILE"] = source;
+
+            // Datadir in juiste map zetten
+            startInfo.WorkingDirectory =
+                Path.GetDirectoryName(destination);
+
+            try
+            {
+                var process = new Process { StartInfo = startInfo };
+                process.Start();
+
+                // Waits without a timeout, so a hung process blocks the caller.
+                process.WaitForExit(); // LibreOffice is altijd extern + synchroon
+
+                // Only a non-zero exit code is reported; a missing output file is not checked.
+                if (process.ExitCode != 0)
+                {
+                    uitvoerResult.Code = ResultCode.unknown;
+                    uitvoerResult.Message = $"{_libreOfficePath} exit code: {process.ExitCode}";
+
+                }
+            }
+            catch (Exception ex)
+            {
+                // Start failures, such as a wrong path, end up in the result rather than being
+                // thrown.
+                uitvoerResult.Code = ResultCode.unknown;
+                uitvoerResult.Message = ex.Message;
+            }
+
+            return uitvoerResult;
+        }
+    }
+}
