@@ -611,7 +611,7 @@ public class Datasheet {
                 if (y < Rijen.Count) {
                     Rij r = Rijen[y];
                     var value = rij[0].Waarde;
-                    r.Naam = value;
+                    r.Naam = Convert.ToString(value);
                 }
 
                 rijOffset = 1;
@@ -658,7 +658,7 @@ public class Datasheet {
                 if (x < Kolommen.Count) {
                     Kolom k = Kolommen[x];
                     var value = kolom[0].Waarde;
-                    k.Naam = value;
+                    k.Naam = Convert.ToString(value);
                 }
 
                 rijOffset = 1;

@@ -2,6 +2,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Datasheet;
 using Datasheet.Readers;
+using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
 
 namespace Office.Excel.DatasheetReader
 {

@@ -113,14 +113,14 @@ namespace Office.Excel.DatasheetWriter
                         xlCell.Style.Font.Italic = cell.Attr.Italic;
                         switch (cell.Attr.Format)
                         {
-                            case CellFormat.Number: xlCell.Style.Numberformat.Format = "0"; break;
+                            case CellFormat.cfInteger: xlCell.Style.Numberformat.Format = "0"; break;
                             // Decimals sets the number of zeros, e.g. 2 gives "#,##0.00"; 0 gives
                             // "#,##0." with a trailing point.
-                            case CellFormat.Decimal: xlCell.Style.Numberformat.Format = "#,##0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)); break;
-                            case CellFormat.Euro: xlCell.Style.Numberformat.Format = "€#,##0.00"; break;
+                            case CellFormat.cfDecimal: xlCell.Style.Numberformat.Format = "#,##0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)); break;
+                            case CellFormat.cfCurrency: xlCell.Style.Numberformat.Format = "€#,##0.00"; break;
                             // e.g. 1 decimal gives "0.0%", which shows 0.125 as 12.5%.
-                            case CellFormat.Percentage: xlCell.Style.Numberformat.Format = "0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)) + "%"; break;
-                            case CellFormat.Date: xlCell.Style.Numberformat.Format = "dd-MM-yyyy"; break;
+                            case CellFormat.cfPercent: xlCell.Style.Numberformat.Format = "0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)) + "%"; break;
+                            case CellFormat.cfDate: xlCell.Style.Numberformat.Format = "dd-MM-yyyy"; break;
                         }
                         if (!string.IsNullOrWhiteSpace(cell.Attr.Achtergrondkleur))
                         {

@@ -46,7 +46,7 @@ namespace Office.PdfExport.LibreOffice
                 // Only a non-zero exit code is reported; a missing output file is not checked.
                 if (process.ExitCode != 0)
                 {
-                    uitvoerResult.Code = ResultCode.unknown;
+                    uitvoerResult.Code = ResultCode.Error;
                     uitvoerResult.Message = $"{_libreOfficePath} exit code: {process.ExitCode}";
 
                 }
@@ -55,7 +55,7 @@ namespace Office.PdfExport.LibreOffice
             {
                 // Start failures, such as a wrong path, end up in the result rather than being
                 // thrown.
-                uitvoerResult.Code = ResultCode.unknown;
+                uitvoerResult.Code = ResultCode.Error;
                 uitvoerResult.Message = ex.Message;
             }
 
