@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 
 namespace Datasheet
 {
@@ -9,6 +11,48 @@ namespace Datasheet
         {
             // Wraps the single sheet in a list so both overloads share one export path.
             Write(new List<Datasheet> { sheet }, stream);
+        }
+
+        public void Write(IEnumerable<Datasheet> sheets, Stream stream)
+        {
+            if (sheets.Count() > 1)
+            {
+                throw new System.Exception("CsvDatasheetWriter kan maar 1 sheet verwerken");
+            }
+
+            foreach (var sheet in sheets)
+            {
+                // Lines end with CRLF, and no byte-order mark is written before the UTF-8 text.
+                var koloms = string.Join(",", sheet.Kolommen.Select(kolom => Veld(kolom.Naam)));
+                stream.Write(Encoding.UTF8.GetBytes(koloms + "\r\n"));
+                var rij = 0;
+                foreach (var r in sheet.Rijen)
+                {
+                    var kolom = 0;
+                    List<string> parts = new List<string>();
+                    foreach (var k in sheet.Kolommen)
+                    {
+                        var cel = sheet.Get(rij, kolom, "");
+                        parts.Add(Veld(System.Convert.ToString(cel.Waarde) ?? ""));
+                        kolom++;
+                    }
+                    stream.Write(Encoding.UTF8.GetBytes(string.Join(",", parts) + "\r\n"));
+                    rij++;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Zet een veld tussen dubbele quotes als het een komma, quote of regeleinde bevat
+        /// (RFC 4180); quotes in het veld worden verdubbeld.
+        /// </summary>
+        private static string Veld(string waarde)
+        {
+            if (waarde.IndexOfAny(new[] { ',', '"', '\r', '\n' }) == -1)
+            {
+                return waarde;
+            }
+            return "\"" + waarde.Replace("\"", "\"\"") + "\"";
         }
     }
 }
