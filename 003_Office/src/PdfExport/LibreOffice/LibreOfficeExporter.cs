@@ -14,9 +14,8 @@ namespace Office.PdfExport.LibreOffice
         {
             Result uitvoerResult = new();
 
-            // The executable path is quoted as the file name.
             var startInfo = new ProcessStartInfo(
-      $"\"{_libreOfficePath}\"")
+      _libreOfficePath)
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
