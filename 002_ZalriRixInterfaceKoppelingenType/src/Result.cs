@@ -41,7 +41,7 @@ namespace ZalriRixInterface.Koppelingen.Types
         }
         public void AddMessage(string message)
         {
-            _message += message;
+            _messages.Add(message);
         }
         public int Count { get; set; } = 0;
         public int ErrorCount { get; set; } = 0;
