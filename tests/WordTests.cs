@@ -1,4 +1,6 @@
+using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
+using DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using Office.Word.Extensions;
 using static Tests.Docx;
 
@@ -39,5 +41,80 @@ public class WordTests
         Assert.Contains("<p>Geachte &lt;heer&gt;</p>", html);
         Assert.Contains("<p>Totaal: &#171;Bedrag&#187;</p>", html);
         Assert.DoesNotContain("MERGEFIELD", html);
+    }
+
+    [Fact]
+    public void GetMergeFields_ZoektInBodyKopEnVoettekst()
+    {
+        using var doc = Maak(new MemoryStream(), P(Veld("Naam")));
+        doc.MainDocumentPart!.AddNewPart<HeaderPart>().Header = new Header(P(Veld("Datum")));
+        doc.MainDocumentPart.AddNewPart<FooterPart>().Footer = new Footer(P(Veld("Pagina")));
+
+        Assert.Equal(3, doc.GetMergeFields().Count());
+        Assert.Single(doc.GetMergeFields("Datum"));
+        Assert.True(doc.MergeFieldsMatch(new Dictionary<string, object> { ["Pagina"] = 1 }));
+        Assert.False(doc.MergeFieldsMatch(new Dictionary<string, object> { ["Onbekend"] = 1 }));
+    }
+
+    [Fact]
+    public void CopyParagraphs_VoegtBronInVoorDeSectieMetEigenKoptekst()
+    {
+        using var dst = Maak(new MemoryStream(), P(R("eerste")), new SectionProperties());
+        using var src = Maak(new MemoryStream(), P(new ParagraphProperties(), R("bron")));
+        var srcKop = src.MainDocumentPart!.AddNewPart<HeaderPart>();
+        srcKop.Header = new Header(P(R("kop")));
+        src.MainDocumentPart.Document.Body!.AppendChild(new SectionProperties(new HeaderReference { Id = src.MainDocumentPart.GetIdOfPart(srcKop) }));
+
+        dst.CopyParagraphs(src);
+
+        var body = dst.MainDocumentPart!.Document.Body!;
+        Assert.Equal(["eerste", "bron"], body.Elements<Paragraph>().Select(p => p.InnerText));
+        Assert.IsType<SectionProperties>(body.LastChild);
+        var sectie = body.Elements<Paragraph>().Last().ParagraphProperties!.GetFirstChild<SectionProperties>()!;
+        var kop = (HeaderPart)dst.MainDocumentPart.GetPartById(sectie.GetFirstChild<HeaderReference>()!.Id!);
+        Assert.Equal("kop", kop.Header.InnerText);
+        Assert.Equal(1, sectie.GetFirstChild<PageNumberType>()?.Start?.Value);
+    }
+
+    [Fact]
+    public void SectiesVerplaatsenToevoegenEnAlineasWissen()
+    {
+        var eersteSectie = new SectionProperties(new SectionType { Val = SectionMarkValues.NextPage });
+        using var doc = Maak(new MemoryStream(),
+            P(new ParagraphProperties(eersteSectie), R("a")),
+            P(new ParagraphProperties(), R("b")),
+            new SectionProperties(new PageSize { Width = 11906 }));
+        var body = doc.MainDocumentPart!.Document.Body!;
+
+        var kloon = doc.MoveSectionProperties();
+
+        Assert.Null(eersteSectie.GetFirstChild<SectionType>());
+        Assert.Equal(1, eersteSectie.GetFirstChild<PageNumberType>()?.Start?.Value);
+        Assert.Empty(body.Elements<SectionProperties>());
+        Assert.NotNull(body.Elements<Paragraph>().Last().ParagraphProperties!.GetFirstChild<SectionProperties>());
+
+        doc.AddSectionPropertiesToBody(kloon);
+        var laatste = Assert.IsType<SectionProperties>(body.LastChild);
+        Assert.Equal(SectionMarkValues.Continuous, laatste.GetFirstChild<SectionType>()!.Val!.Value);
+        Assert.Equal(11906u, laatste.GetFirstChild<PageSize>()!.Width!.Value);
+
+        doc.ClearParagraphs();
+        Assert.Empty(body.Elements<Paragraph>());
+        Assert.Single(body.Elements<SectionProperties>());
+    }
+
+    [Fact]
+    public void FixMerge_VerwijdertBladwijzersEnNummertTekeningenInKoptekst()
+    {
+        using var doc = Maak(new MemoryStream(), P(new BookmarkStart { Id = "0", Name = "b" }, R("x"), new BookmarkEnd { Id = "0" }));
+        doc.MainDocumentPart!.AddNewPart<HeaderPart>().Header = new Header(P(
+            new Run(new Drawing(new Inline(new DocProperties { Id = 7u, Name = "a" }))),
+            new Run(new Drawing(new Inline(new DocProperties { Id = 9u, Name = "b" })))));
+
+        doc.FixMerge();
+
+        Assert.Empty(doc.MainDocumentPart.Document.Body!.Descendants<BookmarkStart>());
+        Assert.Empty(doc.MainDocumentPart.Document.Body!.Descendants<BookmarkEnd>());
+        Assert.Equal([1u, 2u], doc.MainDocumentPart.HeaderParts.Single().Header.Descendants<DocProperties>().Select(d => d.Id!.Value));
     }
 }
