@@ -25,19 +25,10 @@ namespace Datasheet
                 // Lines end with CRLF, and no byte-order mark is written before the UTF-8 text.
                 var koloms = string.Join(",", sheet.Kolommen.Select(kolom => Veld(kolom.Naam)));
                 stream.Write(Encoding.UTF8.GetBytes(koloms + "\r\n"));
-                var rij = 0;
-                foreach (var r in sheet.Rijen)
+                for (var rij = 0; rij < sheet.Rijen.Count; rij++)
                 {
-                    var kolom = 0;
-                    List<string> parts = new List<string>();
-                    foreach (var k in sheet.Kolommen)
-                    {
-                        var cel = sheet.Get(rij, kolom, "");
-                        parts.Add(Veld(System.Convert.ToString(cel.Waarde) ?? ""));
-                        kolom++;
-                    }
+                    var parts = sheet.Kolommen.Select((kolom, kolomnr) => Veld(System.Convert.ToString(sheet.Get(rij, kolomnr, "").Waarde) ?? ""));
                     stream.Write(Encoding.UTF8.GetBytes(string.Join(",", parts) + "\r\n"));
-                    rij++;
                 }
             }
         }
