@@ -80,6 +80,12 @@ public class DatasheetTests
         Assert.Equal(8, sheet.Lees("Y", "B"));
         Assert.Equal([new() { ["A"] = "5", ["B"] = "6" }, new Dictionary<string, string> { ["A"] = "7", ["B"] = "8" }], sheet.ToDictList());
 
+        var kort = new Datasheet.Datasheet("kort");
+        kort.MaakKolommen(["A", "B"]);
+        kort.Schrijf(0, "A", 1);
+        kort.Schrijf(1, "B", null!);
+        Assert.Equal([new() { ["A"] = "1", ["B"] = "" }, new Dictionary<string, string> { ["A"] = "", ["B"] = "" }], kort.ToDictList());
+
         var kop = new Datasheet.Datasheet("kop");
         kop.Schrijf(0, "A", "Titel", new CellAttr { Colspan = 3 });
         Assert.Equal([3, 0, 0], kop.Cellen[0].Select(c => c.Attr.Colspan));

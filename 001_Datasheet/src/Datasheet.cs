@@ -343,8 +343,8 @@ public class Datasheet {
             for (int i = 0; i < Kolommen.Count; i++) {
                 Kolom? k = Kolommen[i];
                 // Each row from Cellen has an entry for each column index up to the last written
-                // cell (plus colspan fillers). Values are turned into text with ToString.
-                rijdict[k.Naam] = rijcellen[i].Waarde.ToString();
+                // cell (plus colspan fillers); a column past that, or a null value, gives "".
+                rijdict[k.Naam] = i < rijcellen.Count ? Convert.ToString(rijcellen[i].Waarde) ?? "" : "";
             }
             dictlist.Add(rijdict);
         }
@@ -611,6 +611,10 @@ public class Datasheet {
                 if (y < Rijen.Count) {
                     Rij r = Rijen[y];
                     var value = rij[0].Waarde;
+                    // The old name leaves the index, unless it already belongs to another row.
+                    if (_rijindex.GetValueOrDefault(r.Key, -1) == y) {
+                        _rijindex.Remove(r.Key);
+                    }
                     r.Naam = Convert.ToString(value);
                 }
 
@@ -658,6 +662,10 @@ public class Datasheet {
                 if (x < Kolommen.Count) {
                     Kolom k = Kolommen[x];
                     var value = kolom[0].Waarde;
+                    // The old name leaves the index, unless it already belongs to another column.
+                    if (_kolomindex.GetValueOrDefault(k.Key, -1) == x) {
+                        _kolomindex.Remove(k.Key);
+                    }
                     k.Naam = Convert.ToString(value);
                 }
 
