@@ -25,6 +25,8 @@ public class TypesTests
         Assert.Equal("jan", argument.UserToken.User);
         Assert.Equal("ABC123", argument.UserToken.Token);
         Assert.Equal("print --debug --dummy-printen|jan|Brief.DOCX|https://srv/data?id=1&id=2|https://srv/terug|printer1|ABC123", argument.ToString());
+        argument.SetSwitch("-Stil");
+        Assert.True(argument.HasSwitch("--stil"));
     }
 
     [Fact]
@@ -38,6 +40,8 @@ public class TypesTests
         argument.StartHandler = false;
         Assert.StartsWith("display|", argument.ToString());
         Assert.Equal("file:///C:/data/a.pdf?x=1", argument.Uri);
+        argument.DataUrl = "file:///C:/data/b.pdf";
+        Assert.Equal("C:/data/b.pdf", argument.GetFilename());
 
         argument.DataUrl = "https://srv/a.pdf?x=1&y&x=2?z=3";
         Assert.Equal("https://srv/a.pdf?x=2&z=3", argument.DataUrl);

@@ -124,7 +124,7 @@ namespace ZalriRixInterface.Koppelingen.Types.Protocol
         // Normaliseert de schakeloptie (voorheen vlaggen) zodat vlaggen, -vlag, --vlag, Vlag en VLAG allemaal dezelfde vlag zijn: vlag
         private string NormalizeSwitch(string s)
         {
-            return s.Trim().Replace("--", "").ToLower();
+            return s.Trim().Replace("--", "").TrimStart('-').ToLower();
         }
 
         public ProtocolArgument()
@@ -204,7 +204,7 @@ namespace ZalriRixInterface.Koppelingen.Types.Protocol
         {
             string filename = DataUrl;
 
-            if (filename.StartsWith("file:") && filename.Contains("?"))
+            if (filename.StartsWith("file:"))
             {
                 filename = filename.Split("?")[0].Replace("file:///", "");
             }
@@ -231,6 +231,11 @@ namespace ZalriRixInterface.Koppelingen.Types.Protocol
             string query = queryIndex == -1 ? "" : filename.Substring(queryIndex);
 
             int extIndex = nameWithoutQuery.LastIndexOf('.');
+            // A dot before the last '/' belongs to the host or a folder, not to the file name.
+            if (extIndex < nameWithoutQuery.LastIndexOf('/'))
+            {
+                extIndex = -1;
+            }
             if (extIndex == -1)
             {
                 // No extension, just append token
