@@ -7,7 +7,7 @@ namespace Tests;
 public class PdfExportTests
 {
     [Fact]
-    public void ExportToPdf_ZetDocxOmNaarPdfInDeMapVanDeBestemming()
+    public void ExportToPdf_ZetDocxOmNaarDeBestemming()
     {
         var bron = Directory.CreateTempSubdirectory().FullName;
         var doel = Directory.CreateTempSubdirectory().FullName;
@@ -18,10 +18,10 @@ public class PdfExportTests
             File.WriteAllBytes(docx, stream.ToArray());
         }
 
-        var result = new LibreOfficeExporter("soffice").ExportToPdf(docx, Path.Combine(doel, "brief.pdf"));
+        var result = new LibreOfficeExporter("soffice").ExportToPdf(docx, Path.Combine(doel, "uitvoer.pdf"));
 
         Assert.Equal(ResultCode.Success, result.Code);
-        Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(doel, "brief.pdf")));
+        Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(doel, "uitvoer.pdf")));
     }
 
     [Fact]

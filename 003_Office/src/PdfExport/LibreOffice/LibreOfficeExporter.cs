@@ -36,18 +36,28 @@ namespace Office.PdfExport.LibreOffice
 
             try
             {
-                var process = new Process { StartInfo = startInfo };
+                using var process = new Process { StartInfo = startInfo };
                 process.Start();
 
                 // Waits without a timeout, so a hung process blocks the caller.
                 process.WaitForExit(); // LibreOffice is altijd extern + synchroon
 
-                // Only a non-zero exit code is reported; a missing output file is not checked.
+                // A non-zero exit code is reported; a missing output file shows only when it has to
+                // be renamed.
                 if (process.ExitCode != 0)
                 {
                     uitvoerResult.Code = ResultCode.Error;
                     uitvoerResult.Message = $"{_libreOfficePath} exit code: {process.ExitCode}";
 
+                }
+                else
+                {
+                    // LibreOffice names the PDF after the source; it is moved to the requested name.
+                    string pdf = Path.Combine(startInfo.WorkingDirectory, Path.GetFileNameWithoutExtension(source) + ".pdf");
+                    if (Path.GetFullPath(pdf) != Path.GetFullPath(destination))
+                    {
+                        File.Move(pdf, destination, true);
+                    }
                 }
             }
             catch (Exception ex)
