@@ -25,6 +25,11 @@ public class ExcelTests
         omzet.Schrijf(0, "Bedrag", 12.5);
         omzet.Schrijf(1, "Naam", "Piet");
         omzet.Schrijf(1, "Bedrag", 3);
+        omzet.Charts.Add(new Chart
+        {
+            Name = "Taart",
+            Series = [new Serie { YRange = new() { FromRow = 0, ToRow = 1, FromCol = 1, ToCol = 1 }, XRange = new() { FromRow = 0, ToRow = 1 } }],
+        });
 
         var rapport = new Datasheet.Datasheet("Rapport");
         rapport.SetHeader("Periode", "2026");
@@ -52,6 +57,9 @@ public class ExcelTests
         Assert.Equal("€#,##0.00", blad.Cells["B4"].Style.Numberformat.Format);
         Assert.Equal("FFFFCC00", blad.Cells["B4"].Style.Fill.BackgroundColor.Rgb);
         Assert.Single(blad.Drawings);
+        // Zonder kopblok beginnen de reeksen bij de eerste gegevensrij.
+        var taart = (OfficeOpenXml.Drawing.Chart.ExcelChart)package.Workbook.Worksheets["Omzet"].Drawings[0];
+        Assert.Equal(["'Omzet'!$B$2:$B$3", "'Omzet'!$A$2:$A$3"], [taart.Series[0].Series, taart.Series[0].XSeries]);
     }
 
     [Fact]

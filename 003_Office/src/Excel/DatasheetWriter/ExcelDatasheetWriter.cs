@@ -72,7 +72,6 @@ namespace Office.Excel.DatasheetWriter
                 // Rijhoofdschrift
                 if (sheet.YAsAfbeelden)
                 {
-                    xlSheet.Column(1).AutoFit();
                     for (int rijId = 0; rijId < sheet.Rijen.Count; rijId++)
                     {
                         var rij = sheet.Rijen[rijId];
@@ -80,16 +79,10 @@ namespace Office.Excel.DatasheetWriter
                         rijCell.Value = rij.Naam;
                         rijCell.Style.Font.Bold = true;
                     }
+                    xlSheet.Column(1).AutoFit();
                     // Data columns start after the row-title column from here on, so widths,
                     // freeze panes and cells use the shifted col.
                     col++;
-                }
-
-                for (int colId = 0; colId < sheet.Kolommen.Count; colId++)
-                {
-                    var kolom = sheet.Kolommen[colId];
-                    if (kolom.Breedte <= 1) xlSheet.Column(colId + col).AutoFit();
-                    else xlSheet.Column(colId + col).Width = kolom.Breedte;
                 }
 
                 // Freezes everything above and left of the first data cell, keeping headers and
@@ -115,11 +108,11 @@ namespace Office.Excel.DatasheetWriter
                         {
                             case CellFormat.cfInteger: xlCell.Style.Numberformat.Format = "0"; break;
                             // Decimals sets the number of zeros, e.g. 2 gives "#,##0.00"; 0 gives
-                            // "#,##0." with a trailing point.
-                            case CellFormat.cfDecimal: xlCell.Style.Numberformat.Format = "#,##0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)); break;
+                            // "#,##0" without a point.
+                            case CellFormat.cfDecimal: xlCell.Style.Numberformat.Format = "#,##0" + (cell.Attr.Decimals > 0 ? "." : "") + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)); break;
                             case CellFormat.cfCurrency: xlCell.Style.Numberformat.Format = "€#,##0.00"; break;
                             // e.g. 1 decimal gives "0.0%", which shows 0.125 as 12.5%.
-                            case CellFormat.cfPercent: xlCell.Style.Numberformat.Format = "0." + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)) + "%"; break;
+                            case CellFormat.cfPercent: xlCell.Style.Numberformat.Format = "0" + (cell.Attr.Decimals > 0 ? "." : "") + string.Join("", Enumerable.Repeat("0", cell.Attr.Decimals)) + "%"; break;
                             case CellFormat.cfDate: xlCell.Style.Numberformat.Format = "dd-MM-yyyy"; break;
                         }
                         if (!string.IsNullOrWhiteSpace(cell.Attr.Achtergrondkleur))
@@ -143,8 +136,18 @@ namespace Office.Excel.DatasheetWriter
                     rijTotaal++;
                 }
 
+                // Widths are set once the cells are written, so AutoFit sees the data.
+                for (int colId = 0; colId < sheet.Kolommen.Count; colId++)
+                {
+                    var kolom = sheet.Kolommen[colId];
+                    if (kolom.Breedte <= 1) xlSheet.Column(colId + col).AutoFit();
+                    else xlSheet.Column(colId + col).Width = kolom.Breedte;
+                }
+
                 // parameters voor grafieken
-                int chartRow = sheet.Headers.Count + 2;
+                // Series rows count from the first data row; the header block and its blank row
+                // exist only when there are headers.
+                int chartRow = sheet.Headers.Count > 0 ? sheet.Headers.Count + 2 : 1;
                 if (sheet.XAsAfbeelden) chartRow++;
                 int chartCol = 1;
                 // Starts far negative so the first chart is never pushed down.
