@@ -89,15 +89,16 @@ public class ExcelTests
         sjabloon.Schrijf(0, "Klant", "<<Naam>>");
         sjabloon.Schrijf(0, "Notitie", "<< Onbekend >>");
         sjabloon.Schrijf(0, "Vast", "blijft");
+        sjabloon.Schrijf(0, "Regel", "<<naam>> (<<plaats>>)");
         var stream = Xlsx(sjabloon);
 
         using (var doc = SpreadsheetDocument.Open(stream, true))
         {
-            doc.VulBookmarksIn(new Dictionary<string, object> { ["naam"] = "Jan" });
+            doc.VulBookmarksIn(new Dictionary<string, object> { ["naam"] = "Jan", ["plaats"] = "Zwolle" });
         }
 
         stream.Position = 0;
         var gevuld = new ExcelDatasheetReader().Read(stream).Single();
-        Assert.Equal(["Jan", "", "blijft"], [gevuld.Lees(0, "Klant"), gevuld.Lees(0, "Notitie"), gevuld.Lees(0, "Vast")]);
+        Assert.Equal(["Jan", "", "blijft", "Jan (Zwolle)"], [gevuld.Lees(0, "Klant"), gevuld.Lees(0, "Notitie"), gevuld.Lees(0, "Vast"), gevuld.Lees(0, "Regel")]);
     }
 }

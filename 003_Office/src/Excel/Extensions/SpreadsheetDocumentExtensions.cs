@@ -15,11 +15,10 @@ namespace Office.Excel.Extensions
     public static class SpreadsheetDocumentExtensions
     {
         /// <summary>
-        /// Greedy match: "&lt;&lt;a&gt;&gt; and &lt;&lt;b&gt;&gt;" yields the single name
-        /// "a&gt;&gt; and &lt;&lt;b", and text around the marker is dropped when the cell is
-        /// rewritten.
+        /// Lazy match: "&lt;&lt;a&gt;&gt; and &lt;&lt;b&gt;&gt;" yields the names "a" and "b",
+        /// and text around the markers is kept when the cell is rewritten.
         /// </summary>
-        private static readonly Regex reBookmark = new Regex(@"(<<)(.+)(>>)");
+        private static readonly Regex reBookmark = new Regex(@"(<<)(.+?)(>>)");
 
         public static void VulBookmarksIn(this SpreadsheetDocument doc, Dictionary<string, object> mergeGlobals)
         {
@@ -59,10 +58,9 @@ namespace Office.Excel.Extensions
                                 if (!string.IsNullOrEmpty(naam))
                                 {
                                     // The cell becomes an inline string so the old shared-string
-                                    // index is no longer read; a missing key leaves an empty cell.
+                                    // index is no longer read; a missing key leaves its marker empty.
                                     cell.DataType = new EnumValue<CellValues>(CellValues.String);
-                                    string waarde = "";
-                                    if (mergeGlobals.TryGetValue(naam, out object value)) waarde = $"{value}";
+                                    string waarde = reBookmark.Replace(cellValue, m => mergeGlobals.TryGetValue(m.Groups[2].Value.Trim().ToLower(), out object value) ? $"{value}" : "");
                                     cell.CellValue = new CellValue(waarde);
                                 }
                             }
