@@ -1,6 +1,7 @@
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Drawing.Wordprocessing;
+using A = DocumentFormat.OpenXml.Drawing;
 using Office.Word.Extensions;
 using static Tests.Docx;
 
@@ -60,15 +61,25 @@ public class WordTests
     public void CopyParagraphs_VoegtBronInVoorDeSectieMetEigenKoptekst()
     {
         using var dst = Maak(new MemoryStream(), P(R("eerste")), new SectionProperties());
-        using var src = Maak(new MemoryStream(), P(new ParagraphProperties(), R("bron")));
+        using var src = Maak(new MemoryStream(), P(R("bron")));
         var srcKop = src.MainDocumentPart!.AddNewPart<HeaderPart>();
         srcKop.Header = new Header(P(R("kop")));
-        src.MainDocumentPart.Document.Body!.AppendChild(new SectionProperties(new HeaderReference { Id = src.MainDocumentPart.GetIdOfPart(srcKop) }));
+        var srcVoet = src.MainDocumentPart.AddNewPart<FooterPart>();
+        srcVoet.Footer = new Footer(P(Plaatje(srcVoet.GetIdOfPart(Png(srcVoet.AddImagePart(ImagePartType.Png))))));
+        var link = src.MainDocumentPart.AddHyperlinkRelationship(new Uri("https://example.org/"), true);
+        var body = src.MainDocumentPart.Document.Body!;
+        body.AppendChild(P(new Hyperlink(R("link")) { Id = link.Id }, Plaatje(src.MainDocumentPart.GetIdOfPart(Png(src.MainDocumentPart.AddImagePart(ImagePartType.Png))))));
+        body.AppendChild(new SectionProperties(new HeaderReference { Id = src.MainDocumentPart.GetIdOfPart(srcKop) }));
 
         dst.CopyParagraphs(src);
 
-        var body = dst.MainDocumentPart!.Document.Body!;
-        Assert.Equal(["eerste", "bron"], body.Elements<Paragraph>().Select(p => p.InnerText));
+        body = dst.MainDocumentPart!.Document.Body!;
+        Assert.Equal(["eerste", "bron", "link"], body.Elements<Paragraph>().Select(p => p.InnerText));
+        // Plaatjes in voettekst en tekst en de hyperlink wijzen naar delen van het doel.
+        var voet = dst.MainDocumentPart.FooterParts.Single();
+        Assert.IsType<ImagePart>(voet.GetPartById(voet.Footer.Descendants<A.Blip>().Single().Embed!));
+        Assert.IsType<ImagePart>(dst.MainDocumentPart.GetPartById(body.Descendants<A.Blip>().Single().Embed!));
+        Assert.Equal("https://example.org/", dst.MainDocumentPart.HyperlinkRelationships.Single(r => r.Id == body.Descendants<Hyperlink>().Single().Id).Uri.ToString());
         Assert.IsType<SectionProperties>(body.LastChild);
         var sectie = body.Elements<Paragraph>().Last().ParagraphProperties!.GetFirstChild<SectionProperties>()!;
         var kop = (HeaderPart)dst.MainDocumentPart.GetPartById(sectie.GetFirstChild<HeaderReference>()!.Id!);
@@ -82,7 +93,7 @@ public class WordTests
         var eersteSectie = new SectionProperties(new SectionType { Val = SectionMarkValues.NextPage });
         using var doc = Maak(new MemoryStream(),
             P(new ParagraphProperties(eersteSectie), R("a")),
-            P(new ParagraphProperties(), R("b")),
+            P(R("b")),
             new SectionProperties(new PageSize { Width = 11906 }));
         var body = doc.MainDocumentPart!.Document.Body!;
 
@@ -117,4 +128,12 @@ public class WordTests
         Assert.Empty(doc.MainDocumentPart.Document.Body!.Descendants<BookmarkEnd>());
         Assert.Equal([1u, 2u], doc.MainDocumentPart.HeaderParts.Single().Header.Descendants<DocProperties>().Select(d => d.Id!.Value));
     }
+
+    private static ImagePart Png(ImagePart deel)
+    {
+        deel.FeedData(new MemoryStream([0x89, 0x50, 0x4E, 0x47]));
+        return deel;
+    }
+
+    private static Run Plaatje(string id) => new(new Drawing(new Inline(new A.Graphic(new A.GraphicData(new A.Blip { Embed = id })))));
 }

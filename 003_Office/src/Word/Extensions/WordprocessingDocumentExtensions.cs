@@ -210,8 +210,9 @@ namespace Office.Word.Extensions
 
                 if (lastParagraph is not null)
                 {
-                    // A last paragraph without paragraph properties does not receive the section
-                    // properties.
+                    // A last paragraph without paragraph properties gets them, so it can carry the
+                    // section properties.
+                    lastParagraph.ParagraphProperties ??= new ParagraphProperties();
                     foreach (var paragraph in lastParagraph.Elements<ParagraphProperties>())
                     {
                         paragraph.AppendChild(docSectionProperties);
@@ -330,6 +331,12 @@ namespace Office.Word.Extensions
                 FooterPart dstFooterPart = dstmainDocumentPart.AddNewPart<FooterPart>();
                 dstFooterPart.Footer = (Footer)srcFooterPart.Footer.CloneNode(true);
 
+                foreach (ImagePart imagePart in srcFooterPart.ImageParts)
+                {
+                    // Like the header images, under their source relationship id.
+                    dstFooterPart.AddPart(imagePart, srcFooterPart.GetIdOfPart(imagePart));
+                }
+
                 string oldId = srcMainDocumentPart.GetIdOfPart(srcFooterPart);
                 string newId = dstmainDocumentPart.GetIdOfPart(dstFooterPart);
                 relationshipIdMap[oldId] = newId;
@@ -339,6 +346,23 @@ namespace Office.Word.Extensions
 
             List<Paragraph> srcParagraphs = srcMainDocumentPart.Document.Body.Elements<Paragraph>()
                 .Select(p => (Paragraph)p.CloneNode(true)).ToList();
+
+            // Images and hyperlinks in the body are relationships of the source main part; they are
+            // added to the destination and the cloned paragraphs get the new ids.
+            foreach (var blip in srcParagraphs.SelectMany(p => p.Descendants<DocumentFormat.OpenXml.Drawing.Blip>()).Where(b => b.Embed is not null))
+            {
+                if (!relationshipIdMap.TryGetValue(blip.Embed!, out string? newId))
+                {
+                    newId = dstmainDocumentPart.GetIdOfPart(dstmainDocumentPart.AddPart(srcMainDocumentPart.GetPartById(blip.Embed!)));
+                    relationshipIdMap[blip.Embed!] = newId;
+                }
+                blip.Embed = newId;
+            }
+            foreach (var hyperlink in srcParagraphs.SelectMany(p => p.Descendants<Hyperlink>()).Where(h => h.Id is not null))
+            {
+                var relationship = srcMainDocumentPart.HyperlinkRelationships.Single(r => r.Id == hyperlink.Id);
+                hyperlink.Id = dstmainDocumentPart.AddHyperlinkRelationship(relationship.Uri, relationship.IsExternal).Id;
+            }
 
             // The source's final section properties are attached to its last cloned paragraph so
             // its page setup survives the copy.
@@ -351,6 +375,7 @@ namespace Office.Word.Extensions
 
                 if (lastParagraph is not null)
                 {
+                    lastParagraph.ParagraphProperties ??= new ParagraphProperties();
                     foreach (var paragraph in lastParagraph.Elements<ParagraphProperties>())
                     {
                         paragraph.AppendChild(sectionProperties);
