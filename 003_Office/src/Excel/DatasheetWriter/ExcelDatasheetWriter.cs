@@ -145,10 +145,8 @@ namespace Office.Excel.DatasheetWriter
                 }
 
                 // parameters voor grafieken
-                // Series rows count from the first data row; the header block and its blank row
-                // exist only when there are headers.
-                int chartRow = sheet.Headers.Count > 0 ? sheet.Headers.Count + 2 : 1;
-                if (sheet.XAsAfbeelden) chartRow++;
+                // Series rows count from the first data row, below the headers and column titles.
+                int chartRow = row;
                 int chartCol = 1;
                 // Starts far negative so the first chart is never pushed down.
                 int maxChartRow = -100;
