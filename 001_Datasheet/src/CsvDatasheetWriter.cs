@@ -23,8 +23,8 @@ namespace Datasheet
             foreach (var sheet in sheets)
             {
                 // Lines end with CRLF, and no byte-order mark is written before the UTF-8 text.
-                var koloms = string.Join(",", sheet.Kolommen.Select(kolom => Veld(kolom.Naam)));
-                stream.Write(Encoding.UTF8.GetBytes(koloms + "\r\n"));
+                var kolomnamen = string.Join(",", sheet.Kolommen.Select(kolom => Veld(kolom.Naam)));
+                stream.Write(Encoding.UTF8.GetBytes(kolomnamen + "\r\n"));
                 for (var rij = 0; rij < sheet.Rijen.Count; rij++)
                 {
                     var parts = sheet.Kolommen.Select((kolom, kolomnr) => Veld(System.Convert.ToString(sheet.Get(rij, kolomnr, "").Waarde) ?? ""));

@@ -275,27 +275,27 @@ public class Datasheet {
             waarde = 1;
         }
         // A missing cell reads as 0, so the first increment stores the amount itself.
-        dynamic waarde2 = Lees(rijnummer, kolomnaam, 0);
-        if (waarde2 is string) {
+        dynamic celwaarde = Lees(rijnummer, kolomnaam, 0);
+        if (celwaarde is string) {
             // An empty string or "-" counts as zero. Any other text throws instead of being
             // concatenated.
-            if (string.IsNullOrEmpty(waarde2) || waarde2 == "-") {
-                waarde2 = 0;
+            if (string.IsNullOrEmpty(celwaarde) || celwaarde == "-") {
+                celwaarde = 0;
             } else {
-                throw new Exception($"Rij {rijnummer} kolom {kolomnaam}: '{waarde2}' kan niet worden verhoogd met '{waarde}'");
+                throw new Exception($"Rij {rijnummer} kolom {kolomnaam}: '{celwaarde}' kan niet worden verhoogd met '{waarde}'");
             }
         }
         try {
             // The addition is dynamic, so the result type follows the operands. For example, an
             // int 2 plus 1.5 gives 3.5. If the addition or the write fails, the error is rethrown
             // with the row and column in the message.
-            waarde2 += waarde;
-            Schrijf(rijnummer, kolomnaam, waarde2, attr: attr);
+            celwaarde += waarde;
+            Schrijf(rijnummer, kolomnaam, celwaarde, attr: attr);
         } catch {
-            throw new Exception($"Rij {rijnummer} kolom {kolomnaam}: '{waarde2}' kan niet worden verhoogd met '{waarde}'");
+            throw new Exception($"Rij {rijnummer} kolom {kolomnaam}: '{celwaarde}' kan niet worden verhoogd met '{waarde}'");
         }
 
-        return waarde2;
+        return celwaarde;
     }
 
     /// <summary>
@@ -379,24 +379,24 @@ public class Datasheet {
             foreach (var point in (from key in _cellen.Keys select key).OrderBy(x => x.Y).ThenBy(x => x.X)) {
                 var cell = _cellen[point];
 
-                var kolom = rijen[point.Y];
+                var rij = rijen[point.Y];
                 int teMaken = 0;
                 // Gaps before a cell are padded with empty cells. For example, a single cell at
                 // X=3 gives a row of four cells.
-                if (kolom.Count < point.X + 1) {
-                    teMaken = point.X + 1 - kolom.Count;
+                if (rij.Count < point.X + 1) {
+                    teMaken = point.X + 1 - rij.Count;
                     while (teMaken-- > 0) {
-                        kolom.Add(new Cell());
+                        rij.Add(new Cell());
                     }
                 }
-                kolom[point.X] = cell;
+                rij[point.X] = cell;
                 // A cell spanning n columns is followed by n-1 filler cells with Colspan 0. For
                 // example, Colspan 3 adds two fillers after the cell.
                 if (cell.Attr.Colspan >= 0) {
                     for (int i = cell.Attr.Colspan - 1; i > 0; i--) {
                         var c = new Cell();
                         c.Attr.Colspan = 0;
-                        kolom.Add(c);
+                        rij.Add(c);
 
                     }
                 }
@@ -450,31 +450,31 @@ public class Datasheet {
             if (inclusiefKolomnamen) {
                 rijIndex++;
             }
-            var kolom = rijen[rijIndex];
+            var rij = rijen[rijIndex];
             int teMaken = 0;
             int kolomindex = point.X + 1;
             if (inclusiefRijnamen) {
                 kolomindex++;
             }
-            if (kolom.Count < kolomindex) {
-                teMaken = point.X + 1 - kolom.Count;
+            if (rij.Count < kolomindex) {
+                teMaken = point.X + 1 - rij.Count;
                 if (inclusiefRijnamen) {
                     teMaken++;
                 }
                 while (teMaken-- > 0) {
-                    kolom.Add(new Cell());
+                    rij.Add(new Cell());
                 }
             }
             int c = point.X;
             if (inclusiefRijnamen) {
                 c++;
             }
-            kolom[c] = cell;
+            rij[c] = cell;
             if (cell.Attr.Colspan >= 0) {
                 for (int i = cell.Attr.Colspan - 1; i > 0; i--) {
                     var d = new Cell();
                     d.Attr.Colspan = 0;
-                    kolom.Add(d);
+                    rij.Add(d);
 
                 }
             }
@@ -549,34 +549,34 @@ public class Datasheet {
         foreach (var point in (from key in _cellen.Keys select key).OrderBy(x => x.X).ThenBy(x => x.Y)) {
             var cell = _cellen[point];
             int kolomIndex = point.X;
-            var rij = kolommen[kolomIndex];
+            var kolom = kolommen[kolomIndex];
 
             int teMaken = 0;
             int rijindex = point.Y + 1;
             if (inclusiefKolomnamen) {
                 rijindex++;
             }
-            if (rij.Count < rijindex) {
-                teMaken = point.Y + 1 - rij.Count;
+            if (kolom.Count < rijindex) {
+                teMaken = point.Y + 1 - kolom.Count;
                 if (inclusiefKolomnamen) {
                     teMaken++;
                 }
                 while (teMaken-- > 0) {
-                    rij.Add(new Cell());
+                    kolom.Add(new Cell());
                 }
             }
             int c = point.Y;
             if (inclusiefKolomnamen) {
                 c++;
             }
-            rij[c] = cell;
+            kolom[c] = cell;
         }
-        // Alle rijen aanvullen met lege cellen
-        foreach (var rij in kolommen) {
-            if (rij.Count < maxrij + 1) {
-                int teMaken = (maxrij + 1) - rij.Count;
+        // Alle kolommen aanvullen met lege cellen
+        foreach (var kolom in kolommen) {
+            if (kolom.Count < maxrij + 1) {
+                int teMaken = (maxrij + 1) - kolom.Count;
                 while (teMaken-- > 0) {
-                    rij.Add(new Cell());
+                    kolom.Add(new Cell());
                 }
             }
         }

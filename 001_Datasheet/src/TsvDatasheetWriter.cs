@@ -25,8 +25,8 @@ namespace Datasheet
             {
                 // Column names are joined as they are; a tab or line break inside a name or value
                 // would shift the columns.
-                var koloms = string.Join("\t", sheet.Kolommen.Select(kolom => kolom.Naam));
-                stream.Write(Encoding.UTF8.GetBytes(koloms));
+                var kolomnamen = string.Join("\t", sheet.Kolommen.Select(kolom => kolom.Naam));
+                stream.Write(Encoding.UTF8.GetBytes(kolomnamen));
                 // Lines end with CRLF, and no byte-order mark is written before the UTF-8 text.
                 stream.Write(Encoding.ASCII.GetBytes("\r\n"));
                 var rij = 0;
