@@ -191,7 +191,7 @@ namespace ZalriRixInterface.Koppelingen.Types.Protocol
         // Voeg de opgegeven switch toe aan het protocol argument
         public void SetSwitch(string s)
         {
-            _switches.Add(NormalizeSwitch(s)); ;
+            _switches.Add(NormalizeSwitch(s));
         }
         private string SwitchesToString()
         {

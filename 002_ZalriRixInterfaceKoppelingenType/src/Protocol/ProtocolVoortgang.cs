@@ -51,13 +51,13 @@ namespace ZalriRixInterface.Koppelingen.Types.Protocol
                 {
                     Key = keyval;
                 }
-                if (kvs.TryGetValue("index", out string? indexval) && int.TryParse(indexval, out int indexzval))
+                if (kvs.TryGetValue("index", out string? indexval) && int.TryParse(indexval, out int indexgetal))
                 {
-                    Index = indexzval;
+                    Index = indexgetal;
                 }
-                if (kvs.TryGetValue("aantal", out string? aantalval) && int.TryParse(aantalval, out int aantalzval))
+                if (kvs.TryGetValue("aantal", out string? aantalval) && int.TryParse(aantalval, out int aantalgetal))
                 {
-                    Aantal = aantalzval;
+                    Aantal = aantalgetal;
                 }
             }
         }
