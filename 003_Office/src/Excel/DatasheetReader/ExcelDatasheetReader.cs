@@ -52,17 +52,17 @@ namespace Office.Excel.DatasheetReader
                     string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
                     // The "" prefix first gives A..Z, then AA..ZZ, so at most 702 header columns
                     // are read.
-                    var rijen = chars.Select(letter => $"{letter}").ToList();
-                    rijen.Insert(0, "");
+                    var voorletters = chars.Select(letter => $"{letter}").ToList();
+                    voorletters.Insert(0, "");
                     var adresMap = new Dictionary<string, string>();
                     bool isClosed = false;
 
                     // koppen in rij 1
-                    foreach (var rij in rijen)
+                    foreach (var voorletter in voorletters)
                     {
                         foreach (var ch in chars)
                         {
-                            string adrs = $"{rij}{ch}";
+                            string adrs = $"{voorletter}{ch}";
                             var adres = $"{adrs}1";
                             string value = GetCellValue(workbookPart, worksheetPart, adres);
                             if (string.IsNullOrEmpty(value))

@@ -29,7 +29,7 @@ namespace Office.Excel.DatasheetWriter
                 // name.
                 var xlSheet = package.Workbook.Worksheets.Add(sheet.Naam);
 
-                int rijTotaal = 0;
+                int rijnummer = 0;
 
                 // Headers
                 if (sheet.HeaderKeys.Count > 0)
@@ -79,7 +79,7 @@ namespace Office.Excel.DatasheetWriter
                         rijCell.Value = rij.Naam;
                         rijCell.Style.Font.Bold = true;
                     }
-                    xlSheet.Column(1).AutoFit();
+                    xlSheet.Column(col).AutoFit();
                     // Data columns start after the row-title column from here on, so widths,
                     // freeze panes and cells use the shifted col.
                     col++;
@@ -91,15 +91,15 @@ namespace Office.Excel.DatasheetWriter
 
                 foreach (var rij in sheet.Rijen)
                 {
-                    // rijTotaal and kolTotaal are zero-based sheet indices; row and col offset
+                    // rijnummer and kolomnummer are zero-based sheet indices; row and col offset
                     // them into the worksheet.
-                    int xlRowId = rijTotaal + row;
-                    int kolTotaal = 0;
+                    int xlRowId = rijnummer + row;
+                    int kolomnummer = 0;
                     foreach (var kol in sheet.Kolommen)
                     {
-                        int xlColId = kolTotaal + col;
+                        int xlColId = kolomnummer + col;
 
-                        var cell = sheet.Get(rijTotaal, kolTotaal, "");
+                        var cell = sheet.Get(rijnummer, kolomnummer, "");
                         var xlCell = xlSheet.Cells[xlRowId, xlColId];
                         xlCell.Value = cell.Waarde;
                         xlCell.Style.Font.Bold = cell.Attr.Bold;
@@ -131,9 +131,9 @@ namespace Office.Excel.DatasheetWriter
                             // 2 merges columns 2 to 4.
                             xlSheet.Cells[xlRowId, xlColId, xlRowId, xlColId + cell.Attr.Colspan - 1].Merge = true;
                         }
-                        kolTotaal++;
+                        kolomnummer++;
                     }
-                    rijTotaal++;
+                    rijnummer++;
                 }
 
                 // Widths are set once the cells are written, so AutoFit sees the data.
@@ -177,10 +177,10 @@ namespace Office.Excel.DatasheetWriter
                     if (ySeriesAdresList.Count > 0 && xSeriesAdresList.Count > 0)
                     {
                         var ySeriesAdres = string.Join(',', ySeriesAdresList);
-                        var xSerieAdres = string.Join(',', xSeriesAdresList);
+                        var xSeriesAdres = string.Join(',', xSeriesAdresList);
                         // All ranges are joined into one comma-separated address and added as a
                         // single series.
-                        xlChart.Series.Add(xlSheet.Cells[ySeriesAdres], xlSheet.Cells[xSerieAdres]);
+                        xlChart.Series.Add(xlSheet.Cells[ySeriesAdres], xlSheet.Cells[xSeriesAdres]);
                         xlChart.Title.Text = chart.Title;
                         xlChart.DataLabel.ShowCategory = false;
                         xlChart.DataLabel.ShowPercent = false;
