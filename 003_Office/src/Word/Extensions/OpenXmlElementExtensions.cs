@@ -55,13 +55,13 @@ namespace Office.Word.Extensions
             Paragraph paragraph;
             // Checks the element itself, then its direct parent, before walking all ancestors; the
             // first two are fast paths for the common run-level case.
-            if (xmlElement is Paragraph paragraph1)
+            if (xmlElement is Paragraph elementParagraph)
             {
-                paragraph = paragraph1;
+                paragraph = elementParagraph;
             }
-            else if (xmlElement.Parent is Paragraph paragraph2)
+            else if (xmlElement.Parent is Paragraph parentParagraph)
             {
-                paragraph = paragraph2;
+                paragraph = parentParagraph;
             }
             else
             {

@@ -213,9 +213,9 @@ namespace Office.Word.Extensions
                     // A last paragraph without paragraph properties gets them, so it can carry the
                     // section properties.
                     lastParagraph.ParagraphProperties ??= new ParagraphProperties();
-                    foreach (var paragraph in lastParagraph.Elements<ParagraphProperties>())
+                    foreach (var paragraphProperties in lastParagraph.Elements<ParagraphProperties>())
                     {
-                        paragraph.AppendChild(docSectionProperties);
+                        paragraphProperties.AppendChild(docSectionProperties);
                     }
                 }
             }
@@ -270,7 +270,7 @@ namespace Office.Word.Extensions
         {
             // Header drawings are renumbered before the body paragraphs lose their bookmarks.
             doc.FixIds();
-            var updatedParagraphs = doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p).ToList().RemoveBookmarks().FixIds();
+            doc.MainDocumentPart.Document.Body.Elements<Paragraph>().ToList().RemoveBookmarks().FixIds();
             return doc;
         }
 
@@ -303,7 +303,7 @@ namespace Office.Word.Extensions
         /// <returns>The updated destination document.</returns>
         public static WordprocessingDocument CopyParagraphs(this WordprocessingDocument dst, WordprocessingDocument src)
         {
-            MainDocumentPart dstmainDocumentPart = dst.MainDocumentPart;
+            MainDocumentPart dstMainDocumentPart = dst.MainDocumentPart;
             MainDocumentPart srcMainDocumentPart = src.MainDocumentPart;
             Dictionary<string, string> relationshipIdMap = [];
 
@@ -311,24 +311,24 @@ namespace Office.Word.Extensions
             // ready before references are rewritten.
             foreach (var srcHeaderPart in srcMainDocumentPart.HeaderParts)
             {
-                HeaderPart dstHeaderPart = dstmainDocumentPart.AddNewPart<HeaderPart>();
+                HeaderPart dstHeaderPart = dstMainDocumentPart.AddNewPart<HeaderPart>();
                 dstHeaderPart.Header = (Header)srcHeaderPart.Header.CloneNode(true);
 
                 foreach (ImagePart imagePart in srcHeaderPart.ImageParts)
                 {
-                    string idstHeaderPart = srcHeaderPart.GetIdOfPart(imagePart);
+                    string imagePartId = srcHeaderPart.GetIdOfPart(imagePart);
                     // Images keep their source relationship id so drawing references in the cloned
                     // header still resolve.
-                    dstHeaderPart.AddPart(imagePart, idstHeaderPart);
+                    dstHeaderPart.AddPart(imagePart, imagePartId);
                 }
 
                 string oldId = srcMainDocumentPart.GetIdOfPart(srcHeaderPart);
-                string newId = dstmainDocumentPart.GetIdOfPart(dstHeaderPart);
+                string newId = dstMainDocumentPart.GetIdOfPart(dstHeaderPart);
                 relationshipIdMap[oldId] = newId;
             }
             foreach (var srcFooterPart in srcMainDocumentPart.FooterParts)
             {
-                FooterPart dstFooterPart = dstmainDocumentPart.AddNewPart<FooterPart>();
+                FooterPart dstFooterPart = dstMainDocumentPart.AddNewPart<FooterPart>();
                 dstFooterPart.Footer = (Footer)srcFooterPart.Footer.CloneNode(true);
 
                 foreach (ImagePart imagePart in srcFooterPart.ImageParts)
@@ -338,11 +338,11 @@ namespace Office.Word.Extensions
                 }
 
                 string oldId = srcMainDocumentPart.GetIdOfPart(srcFooterPart);
-                string newId = dstmainDocumentPart.GetIdOfPart(dstFooterPart);
+                string newId = dstMainDocumentPart.GetIdOfPart(dstFooterPart);
                 relationshipIdMap[oldId] = newId;
             }
 
-            var docSectionProperties = dstmainDocumentPart.Document.Body.Elements<SectionProperties>().FirstOrDefault();
+            var docSectionProperties = dstMainDocumentPart.Document.Body.Elements<SectionProperties>().FirstOrDefault();
 
             List<Paragraph> srcParagraphs = srcMainDocumentPart.Document.Body.Elements<Paragraph>()
                 .Select(p => (Paragraph)p.CloneNode(true)).ToList();
@@ -353,7 +353,7 @@ namespace Office.Word.Extensions
             {
                 if (!relationshipIdMap.TryGetValue(blip.Embed!, out string? newId))
                 {
-                    newId = dstmainDocumentPart.GetIdOfPart(dstmainDocumentPart.AddPart(srcMainDocumentPart.GetPartById(blip.Embed!)));
+                    newId = dstMainDocumentPart.GetIdOfPart(dstMainDocumentPart.AddPart(srcMainDocumentPart.GetPartById(blip.Embed!)));
                     relationshipIdMap[blip.Embed!] = newId;
                 }
                 blip.Embed = newId;
@@ -361,7 +361,7 @@ namespace Office.Word.Extensions
             foreach (var hyperlink in srcParagraphs.SelectMany(p => p.Descendants<Hyperlink>()).Where(h => h.Id is not null))
             {
                 var relationship = srcMainDocumentPart.HyperlinkRelationships.Single(r => r.Id == hyperlink.Id);
-                hyperlink.Id = dstmainDocumentPart.AddHyperlinkRelationship(relationship.Uri, relationship.IsExternal).Id;
+                hyperlink.Id = dstMainDocumentPart.AddHyperlinkRelationship(relationship.Uri, relationship.IsExternal).Id;
             }
 
             // The source's final section properties are attached to its last cloned paragraph so
@@ -376,9 +376,9 @@ namespace Office.Word.Extensions
                 if (lastParagraph is not null)
                 {
                     lastParagraph.ParagraphProperties ??= new ParagraphProperties();
-                    foreach (var paragraph in lastParagraph.Elements<ParagraphProperties>())
+                    foreach (var paragraphProperties in lastParagraph.Elements<ParagraphProperties>())
                     {
-                        paragraph.AppendChild(sectionProperties);
+                        paragraphProperties.AppendChild(sectionProperties);
                     }
                 }
             }
@@ -420,11 +420,11 @@ namespace Office.Word.Extensions
                 // stay the last child of the body.
                 if (docSectionProperties is not null)
                 {
-                    dstmainDocumentPart.Document.Body.InsertBefore(docParagraph, docSectionProperties);
+                    dstMainDocumentPart.Document.Body.InsertBefore(docParagraph, docSectionProperties);
                 }
                 else
                 {
-                    dstmainDocumentPart.Document.Body.Append(docParagraph);
+                    dstMainDocumentPart.Document.Body.Append(docParagraph);
                 }
             }
 
